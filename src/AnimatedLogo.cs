@@ -71,6 +71,6 @@ public class AnimatedLogo : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-	
+		handleLogo();
 	}
 }

@@ -67,6 +67,11 @@ public class EndScreen : GameScreen {
 		}
 	}
 
+	public override void show(){
+		base.show();
+		handleUnlock();
+	}
+
 	/// <summary>
 	/// Groups masks by id and picks the largest group among collectable, still-locked masks to
 	/// unlock; all other groups fall.
