@@ -205,6 +205,7 @@ public static class Program {
 		mover.secondTransform = obj("PointB", scene, 1).transform;
 		mover.moveSpeed = 1;
 		mover.moving = true;
+		mover.goUp = true;
 
 		World world = add<World>("World", scene);
 		GameObject w = world.gameObject;
