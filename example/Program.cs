@@ -295,7 +295,7 @@ public static class Program {
 			return PlayerLoop.objects.First(g => g.name == s);
 		if (t == typeof(Transform))
 			return PlayerLoop.objects.First(g => g.name == s).transform;
-		return Convert.ChangeType(s, t);
+		return t.IsEnum ? Enum.Parse(t, s) : Convert.ChangeType(s, t);
 	}
 
 	static Mask copyMask(int id) => Object.Instantiate(GameEngine.getInstance().masks.Find(m => m.maskId == id));
