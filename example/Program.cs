@@ -248,9 +248,10 @@ public static class Program {
 				PlayerLoop.step();
 			break;
 		case "drag":
+			float x1 = float.Parse(w[1]), x2 = float.Parse(w[2]);
 			Input.mouseHeld = true;
 			for (int i = 0; i <= 5; i++) {
-				Input.mousePosition = new Vector3(float.Parse(w[1]) + (float.Parse(w[2]) - float.Parse(w[1])) * i / 5, 0, 0);
+				Input.mousePosition = new Vector3(x1 + (x2 - x1) * i / 5, 0, 0);
 				PlayerLoop.step();
 			}
 			Input.mouseHeld = false;

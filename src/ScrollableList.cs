@@ -46,8 +46,12 @@ public class ScrollableList : MonoBehaviour {
 		}
 	}
 
+	protected MaskElement element(int maskId){
+		return elements.Find(e => e.getMaskId() == maskId);
+	}
+
 	protected int indexOf(int maskId){
-		return elements.FindIndex(e => e.getMaskId() == maskId)+1;
+		return elements.IndexOf(element(maskId))+1;
 	}
 
 	protected void setFocus(int index){
@@ -85,13 +89,13 @@ public class ScrollableList : MonoBehaviour {
 	}
 
 	public void setCurrentSelectedId(int maskId){
-		elements[indexOf(selectedId)-1].setSelected(false);
+		element(selectedId).setSelected(false);
 		selectedId = maskId;
-		elements[indexOf(maskId)-1].setSelected(true);
+		element(maskId).setSelected(true);
 	}
 
 	public void setUnlocked(int maskId){
-		elements[indexOf(maskId)-1].setUnlocked();
+		element(maskId).setUnlocked();
 	}
 
 	public void handleTouch(){
