@@ -350,5 +350,3 @@ namespace UnityEngine {
 		}
 	}
 }
-
-namespace UnityEngine.UI { }
