@@ -53,7 +53,7 @@ public class ShopScreen : GameScreen
 		if (currentShopScene != null && currentShopScene.sceneId == maskId)
 			return;
 		var prefab = getScenePrefab (maskId);
-		var clone = (GameObject)Instantiate (prefab.gameObject, initialPos.position, Quaternion.identity);
+		var clone = Instantiate (prefab.gameObject, initialPos.position, Quaternion.identity);
 		clone.transform.parent = shopScenesParent;
 		// The old scene is hidden and destroyed 0.3 seconds later rather than at once, so its hide
 		// can play while the new one shows.

@@ -77,7 +77,7 @@ public class World: MonoBehaviour {
 		particleSystems.AddRange(GetComponentsInChildren<ParticleSystem>());
 		Vector3 pos = firstGroundPos.position;
 		for(int i = 0; i < initialGrounds; i ++) {
-			GameObject g = (GameObject) Instantiate (groundPrefab, pos, Quaternion.identity);
+			GameObject g = Instantiate (groundPrefab, pos, Quaternion.identity);
 			GroundObject ground = g.GetComponent<GroundObject>();
 			// Each tile starts where the previous one ends, so tiles chain without gaps.
 			pos = ground.end.position;

@@ -70,9 +70,9 @@ namespace UnityEngine {
 		internal bool destroyed;
 		public static void Destroy(Object obj, float t = 0) => PlayerLoop.destroy(obj, t);
 		public static T Instantiate<T>(T original) where T : Object => (T)PlayerLoop.copy(original);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-			Object copy = PlayerLoop.copy(original);
-			Transform t = (copy as GameObject ?? ((Component)copy).gameObject).transform;
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
+			T copy = (T)PlayerLoop.copy(original);
+			Transform t = (copy as GameObject ?? (copy as Component).gameObject).transform;
 			t.position = position;
 			t.rotation = rotation;
 			return copy;
