@@ -14,8 +14,7 @@ public class ContinueScreen: GameScreen {
 		StartCoroutine(scheduledRunWskazowka(0.3f));
 		// Hide time is the start delay plus one revolution, e.g. rotateSpeed 120 gives 0.3 + 3 =
 		// 3.3 seconds.
-		float val = 0.3f+Mathf.Abs(360/wskazowka.rotateSpeed);
-		StartCoroutine(scheduledHide(val));
+		StartCoroutine(scheduledHide(0.3f+Mathf.Abs(360/wskazowka.rotateSpeed)));
 	}
 
 	IEnumerator scheduledHide(float time){

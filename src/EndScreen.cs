@@ -80,8 +80,7 @@ public class EndScreen : GameScreen {
 		Dictionary<int,List<Mask>> dict = new Dictionary<int, List<Mask>>();
 		for(int i = 0; i < masks.Count; i ++){
 			if(!dict.ContainsKey(masks[i].maskId)){
-				List<Mask> lista = new List<Mask>();
-				dict.Add(masks[i].maskId, lista);
+				dict.Add(masks[i].maskId, new List<Mask>());
 			}
 			dict[masks[i].maskId].Add(masks[i]);
 		}

@@ -63,8 +63,7 @@ public class World: MonoBehaviour {
 			val /= 10;
 			val = 1f / val;
 			val = Mathf.Clamp(val, 0.01f, 1);
-			Color c = Color.Lerp(minColor, maxColor, val); 
-			particleSystems[i].startColor = c;
+			particleSystems[i].startColor = Color.Lerp(minColor, maxColor, val); 
 		}
 
 	}
@@ -83,8 +82,7 @@ public class World: MonoBehaviour {
 			pos = ground.end.position;
 			g.transform.parent = firstGroundPos.parent;
 			groundsRenderers.AddRange(ground.currentRenderers);
-			ParticleSystem[] ps = g.GetComponentsInChildren<ParticleSystem>();
-			particleSystems.AddRange(ps);
+			particleSystems.AddRange(g.GetComponentsInChildren<ParticleSystem>());
 		}
 		WorldMovingObject[] objs = GetComponentsInChildren<WorldMovingObject>();
 		for(int i = 0; i < objs.Length; i ++) {
