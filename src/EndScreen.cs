@@ -88,22 +88,22 @@ public class EndScreen : GameScreen {
 		List<Mask> forGrabbing = null;
 		int idForUnlock = -1;
 
-		int pom =0;
-		foreach(KeyValuePair<int,List<Mask>> kop in dict){
-			List<Mask> maski = kop.Value;
-			int maskId = kop.Key;
+		int bestCount =0;
+		foreach(KeyValuePair<int,List<Mask>> pair in dict){
+			List<Mask> group = pair.Value;
+			int maskId = pair.Key;
 			// Strict greater keeps the first group seen on ties; a displaced candidate goes back
 			// to the falling list.
-			if(gameEngine.isMaskUnlockedByCollecting(maskId) && gameEngine.isMaskLocked(maskId) && maski.Count >pom){
+			if(gameEngine.isMaskUnlockedByCollecting(maskId) && gameEngine.isMaskLocked(maskId) && group.Count >bestCount){
 				Debug.Log("Unlocking "+maskId);
-				pom = maski.Count;
+				bestCount = group.Count;
 				idForUnlock = maskId;
 				if(forGrabbing != null)
 					forFalling.AddRange(forGrabbing);
-				forGrabbing = maski;
+				forGrabbing = group;
 				continue;
 			}
-			forFalling.AddRange(maski);
+			forFalling.AddRange(group);
 		}
 		if(idForUnlock != -1){
 			

@@ -164,8 +164,8 @@ public class GUIController : MonoBehaviour {
 		shopScreen.show();
 	}
 
-	public void initShop(List<Mask> masky, GameEngine gameE){
-		shopScreen.init(masky, gameE);
+	public void initShop(List<Mask> masks, GameEngine gameE){
+		shopScreen.init(masks, gameE);
 	}
 
 	public void backHome(){
@@ -197,9 +197,9 @@ public class GUIController : MonoBehaviour {
 	/// <summary>
 	/// Skipped while the new-mask screen shows, so the two messages never overlap.
 	/// </summary>
-	public void showLevel(string namel){
+	public void showLevel(string name){
 		if(!newMaskScreen.isVisible()){
-			messageLabel.Text = "WELCOME TO THE "+namel;
+			messageLabel.Text = "WELCOME TO THE "+name;
 			messagePanel.BringIn();
 			messageVisible = true;
 			StartCoroutine(scheduledHide(messagePanel, 2.5f));
@@ -261,9 +261,9 @@ public class GUIController : MonoBehaviour {
 	/// <summary>
 	/// Masks are laid out immediately; the screen itself appears after 2 seconds.
 	/// </summary>
-	public void showEnd(int result, int best, bool wyk, List<Mask> masks){
+	public void showEnd(int result, int best, bool hasNew, List<Mask> masks){
 		messagePanel.Dismiss();		
-		endScreen.init(result, best, wyk, masks);
+		endScreen.init(result, best, hasNew, masks);
 		StartCoroutine(scheduledShowEnd(2f));
 	}
 

@@ -44,7 +44,7 @@ public class GameEngine : MonoBehaviour {
 
 	protected void storeReady(bool hasAds, List<string> prices){
 		guiController.showInAppsReady(hasAds);
-		guiController.inAppsScreen.updatePrizes(prices);
+		guiController.inAppsScreen.updatePrices(prices);
 	}
 
 	public void requestProduct(int i){

@@ -25,9 +25,9 @@ public class InAppScreen : GameScreen {
 	/// <summary>
 	/// Extra prices or extra buttons are ignored; only matching indices are filled.
 	/// </summary>
-	public void updatePrizes(List<string> prizes){
-		for(int i = 0; i < prizes.Count && i < buttons.Length; i ++) {
-			buttons[i].setPrice(prizes[i]);
+	public void updatePrices(List<string> prices){
+		for(int i = 0; i < prices.Count && i < buttons.Length; i ++) {
+			buttons[i].setPrice(prices[i]);
 		}
 	}
 

@@ -89,11 +89,11 @@ public class MaskElement : ScrollableElement {
 		worldName = worldN;
 		startingLevelNumber = startingLevNumb;
 		transparentSprites = new List<PackedSprite>();
-		PackedSprite[] lista = GetComponentsInChildren<PackedSprite>();
-		for(int i = 0; i < lista.Length; i ++) {
+		PackedSprite[] sprites = GetComponentsInChildren<PackedSprite>();
+		for(int i = 0; i < sprites.Length; i ++) {
 			// These three keep their color when the element turns transparent.
-			if(lista[i].gameObject != maskingObj && lista[i].gameObject != coinObj && lista[i].gameObject != lockObj){
-				transparentSprites.Add(lista[i]);
+			if(sprites[i].gameObject != maskingObj && sprites[i].gameObject != coinObj && sprites[i].gameObject != lockObj){
+				transparentSprites.Add(sprites[i]);
 			}
 		}
 		updateState();

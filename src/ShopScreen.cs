@@ -67,10 +67,10 @@ public class ShopScreen : GameScreen
 		currentShopScene.show ();
 	}
 
-	protected ShopScene getScenePrefab(int mid) {
+	protected ShopScene getScenePrefab(int maskId) {
 		// Mask ids wrap over the prefab array, e.g. with 4 prefabs mask 6 uses prefab 2; an empty
 		// array throws here.
-		return scenesPrefabs [mid % scenesPrefabs.Length];
+		return scenesPrefabs [maskId % scenesPrefabs.Length];
 	}
 		
     void Update()
