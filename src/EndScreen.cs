@@ -33,7 +33,6 @@ public class EndScreen : GameScreen {
 	/// </summary>
 	public void init(int res, int bes, bool hasNew, List<Mask> ma){
 		gameEngine = GameEngine.getInstance();
-		float startX = 0;
 		if(masks != null){
 			for(int i = 0; i < masks.Count; i ++) {
 				Destroy(masks[i].gameObject);
