@@ -14,10 +14,10 @@ public class ContinueScreen: GameScreen {
 		StartCoroutine(scheduledRunWskazowka(0.3f));
 		// Hide time is the start delay plus one revolution, e.g. rotateSpeed 120 gives 0.3 + 3 =
 		// 3.3 seconds.
-		StartCoroutine(scheduledHide(0.3f+Mathf.Abs(360/wskazowka.rotateSpeed)));
+		StartCoroutine(scheduledDismiss(0.3f+Mathf.Abs(360/wskazowka.rotateSpeed)));
 	}
 
-	IEnumerator scheduledHide(float time){
+	IEnumerator scheduledDismiss(float time){
 		yield return new WaitForSeconds(time);
 		// Skips dismissal if the player already left the screen.
 		if(isVisible()){
