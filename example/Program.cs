@@ -244,7 +244,7 @@ public static class Program {
 	static void command(string[] w) {
 		switch (w[0]) {
 		case "wait":
-			for (int i = (int)Math.Round(double.Parse(w[1]) / 0.02); i > 0; i--)
+			for (int i = (int)Math.Round(double.Parse(w[1]) / PlayerLoop.frame); i > 0; i--)
 				PlayerLoop.step();
 			break;
 		case "drag":
