@@ -350,3 +350,5 @@ namespace UnityEngine {
 		}
 	}
 }
+
+namespace UnityEngine.UI { }
