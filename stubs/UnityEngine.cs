@@ -71,7 +71,7 @@ namespace UnityEngine {
 		public static void Destroy(Object obj, float t = 0) => PlayerLoop.destroy(obj, t);
 		public static T Instantiate<T>(T original) where T : Object => (T)PlayerLoop.copy(original);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
-			T copy = (T)PlayerLoop.copy(original);
+			T copy = Instantiate(original);
 			Transform t = (copy as GameObject ?? (copy as Component).gameObject).transform;
 			t.position = position;
 			t.rotation = rotation;
