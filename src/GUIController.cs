@@ -28,6 +28,7 @@ public class GUIController : MonoBehaviour {
 	public UIButton[] buttonsToColor;
 
 	protected bool messageVisible;
+	protected Coroutine messageHide;
 	public PackedSprite skullSprite;
 
 	public UIPanel totalMoneyPanel;
@@ -202,7 +203,8 @@ public class GUIController : MonoBehaviour {
 			messageLabel.Text = "WELCOME TO THE "+name;
 			messagePanel.BringIn();
 			messageVisible = true;
-			StartCoroutine(scheduledHide(messagePanel, 2.5f));
+			if(messageHide != null) StopCoroutine(messageHide);
+			messageHide = StartCoroutine(scheduledHide(messagePanel, 2.5f));
 		}
 	}
 

@@ -157,6 +157,8 @@ namespace UnityEngine {
 	public class MonoBehaviour : Behaviour {
 		internal bool awoken, started;
 		public Coroutine StartCoroutine(IEnumerator routine) => PlayerLoop.start(this, routine);
+		public void StopCoroutine(Coroutine routine) => PlayerLoop.stop(c => c == routine);
+		public void StopAllCoroutines() => PlayerLoop.stop(c => c.owner == this);
 	}
 
 	public class Coroutine {
@@ -232,7 +234,7 @@ namespace UnityEngine {
 			foreach (Coroutine c in routines.ToList()) {
 				if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy)
 					routines.Remove(c);
-				else if (c.frame < frames && Time.time >= c.wake - 0.0001f)
+				else if (routines.Contains(c) && c.frame < frames && Time.time >= c.wake - 0.0001f)
 					resume(c);
 			}
 			foreach (var d in destroys.Where(d => d.at <= Time.time + 0.0001f).ToList()) {
@@ -272,6 +274,8 @@ namespace UnityEngine {
 			resume(c);
 			return c;
 		}
+
+		internal static void stop(Predicate<Coroutine> match) => routines.RemoveAll(match);
 
 		static void resume(Coroutine c) {
 			c.frame = frames;
