@@ -21,6 +21,7 @@ public class World: MonoBehaviour {
 	public int worldId;
 
 	public void hide() {
+		StopAllCoroutines();
 		topPart.Dismiss();
 		bottomPart.Dismiss();
 	}
