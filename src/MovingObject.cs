@@ -15,8 +15,8 @@ public class MovingObject : MonoBehaviour {
 	protected Transform destTr;
 	
 	void Awake() {
-		stTr = firstTransform;
-		destTr = secondTransform;
+		stTr = goUp ? firstTransform : secondTransform;
+		destTr = goUp ? secondTransform : firstTransform;
 	}
 
 	void Update () {
